@@ -1,0 +1,50 @@
+using System.Collections.Generic;
+using UnityEngine;
+using TalraTia.Tech;
+using Cinemachine;
+
+/// <summary>
+/// Records each child's local pose once in Awake and restores it every time a new game starts.
+/// </summary>
+public class CameraController : SingletonMB<CameraController>
+{
+    public CinemachineVirtualCamera CMFollowBall;
+    public CinemachineVirtualCamera CMFollowPlayer;
+    public Transform lookTarget;
+    public Vector3 PlayerFollowPosition { get; internal set; }
+
+    private void Awake()
+    {
+        PlayerFollowPosition = CMFollowPlayer.transform.position;
+        _resets = new List<ObjectResetPositions>();
+
+        for (var i = 0; i < this.transform.childCount; i++)
+        {
+            var child = this.transform.GetChild(i);
+
+            ObjectResetPositions temp;
+            temp.obj = child;
+            temp.pos = child.localPosition;
+            temp.rot = child.localRotation;
+
+            this._resets.Add(temp);
+        }
+
+        // The subscription is never removed. A destroyed controller would still receive events.
+        GameManager.onGamePhaseChanged += GamePhaseChanged;
+    }
+
+    private List<ObjectResetPositions> _resets = new List<ObjectResetPositions>();
+
+    void GamePhaseChanged(GamePhase _oldPhase, GamePhase _newPhase)
+    {
+        if (_newPhase == GamePhase.GP_Start)
+        {
+            foreach (var r in this._resets)
+            {
+                r.obj.localRotation = r.rot;
+                r.obj.localPosition = r.pos;
+            }
+        }
+    }
+}

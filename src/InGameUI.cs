@@ -1,0 +1,73 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+using TalraTia.Tech;
+using TMPro;
+using DG.Tweening;
+
+public class InGameUI : View<InGameUI>
+{
+    public TextMeshProUGUI _coinsText;
+    public TextMeshProUGUI _comboText;
+
+    void Start()
+    {
+        // Null check guards scenes where the game manager is not yet present.
+        if(SingletonMB<GameManager>.Instance != null)
+        {
+            _coinsText.text = $"{SingletonMB<GameManager>.Instance.Coins}"; 
+        }
+        Show();
+    }
+
+    public void UpdateScore(int value)
+    {
+        _coinsText.transform.DOPunchScale(Vector3.one * 1.1f, 0.2f, 1, 1f);
+        _coinsText.text = $"{value}";
+    }
+
+    public void ShowObjective()
+    {
+        SingletonMB<MissionComplete>.Instance.Show();
+    }
+
+    public void ShowSettings()
+    {
+        SingletonMB<SettingUI>.Instance.Show();
+    }
+
+    /// <summary>
+    /// combo defaults to 1 and only appears in the combo text; unknown types fall back to plain "+
+    /// score".
+    /// </summary>
+    public void UpdateComboText(SCORE_TYPE type, int score, int combo = 1)
+    {
+        string text = $"+ {score}";
+
+        switch (type)
+        {
+            case SCORE_TYPE.perfect:
+                text = $"{Lean.Localization.LeanLocalization.GetTranslationText("Perfect")} +{score}";
+                break;
+            case SCORE_TYPE.moneyBall:
+                text = $"{Lean.Localization.LeanLocalization.GetTranslationText("MoneyBall")} +{score}";
+                break;
+            case SCORE_TYPE.combo:
+                text = $"{Lean.Localization.LeanLocalization.GetTranslationText("Combo")} X{combo} +{score}";
+                break;
+        }
+
+        _comboText.text = text;
+        _comboText.gameObject.SetActive(true);
+        // Each call starts its own hide timer, so an earlier timer can hide a newer text before
+        // its full 1.5 seconds.
+        StartCoroutine(_FadeComboText());
+    }
+
+    IEnumerator _FadeComboText()
+    {
+        yield return new WaitForSeconds(1.5f);
+        _comboText.gameObject.SetActive(false);
+    }
+}
