@@ -21,7 +21,8 @@ public enum GamePhase
     GAME,
     SUCCESS,
     FAILURE,
-    COMPLETE
+    COMPLETE,
+    PAUSE
 }
 
 public enum SCORE_TYPE

@@ -38,7 +38,7 @@ public class CameraController : SingletonMB<CameraController>
 
     void GamePhaseChanged(GamePhase _oldPhase, GamePhase _newPhase)
     {
-        if (_newPhase == GamePhase.GP_Start)
+        if (_newPhase == GamePhase.GAME)
         {
             foreach (var r in this._resets)
             {

@@ -8,18 +8,6 @@ using UnityEngine.SceneManagement;
 using Cinemachine;
 using TMPro;
 
-public enum GameMode
-{
-	single,
-	ai_mode_1,
-	ai_mode_2
-}
-
-public enum ControlType
-{
-	DoubleTap,
-	Hold
-}
 /// <summary>
 /// Scene-wide singleton that runs one match: picks the mode, counts shots and points for both
 /// sides, swaps sides in ai_mode_2 and saves career stats to PlayerPrefs at the end.

@@ -46,5 +46,10 @@ public class MainMenuScreen : View<MainMenuScreen>
         {
             SingletonMB<HoopGameManager>.Instance.ShowingMainMenu = false;
         }
+
+        if(SingletonMB<GameManager>.Instance != null)
+        {
+            SingletonMB<GameManager>.Instance.ChangePhase(GamePhase.GAME);
+        }
     }
 }
