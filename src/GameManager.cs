@@ -257,7 +257,7 @@ public class GameManager : SingletonMB<GameManager>
                     BinaryPrefs.SetInt(Constants.Coins, 0);
                 }
             }
-            return 99999999;
+            return _coins;
         }
         // The stored value and the UI both take the value truncated to int, so 12.9 becomes 12.
         set
@@ -442,7 +442,7 @@ public class GameManager : SingletonMB<GameManager>
 
     public void ShowTooSlow()
     {
-        StartCoroutine(SHowHintCO());
+        ShowHint(LeanLocalization.GetTranslationText("Too Slow"));
     }
 
     public void AddScore()
@@ -643,7 +643,7 @@ public class GameManager : SingletonMB<GameManager>
             score = 2;
             levelProgressionPoints++;
             pointsArr[index] = 2;
-            // A perfect that follows a non-perfect shot resets the perfect streak to 0.
+            // A perfect that follows a non-perfect shot starts a new perfect streak at 1.
             if (index == 0 || pointsArr[index - 1] == 2)
             {
                 perfectInArow++;
@@ -654,7 +654,7 @@ public class GameManager : SingletonMB<GameManager>
             }
             else
             {
-                perfectInArow = 0;
+                perfectInArow = 1;
             }
         }
         else

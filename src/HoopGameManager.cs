@@ -276,6 +276,7 @@ public class HoopGameManager : TalraTia.Tech.SingletonMB<HoopGameManager>, MMEve
 
 	int opponentScore;
 	bool changeSide;
+	bool newBest;
 
 	int careerShoots;
 	int careerPoints;
@@ -339,13 +340,12 @@ public class HoopGameManager : TalraTia.Tech.SingletonMB<HoopGameManager>, MMEve
 			
 			gameStatus = 0;
 
-			// Adds a fixed 25 whatever maxShots was, so a five-shot AI match still counts 25
-			// career shots.
-			careerShoots += 25;
+			careerShoots += maxShots;
 			PlayerPrefs.SetInt("careerShoots", careerShoots); 
 			PlayerPrefs.SetInt("careerPoints", careerPoints);
 
-			if (score > highScore)
+			newBest = score > highScore;
+			if (newBest)
 			{
 				highScore = score;
 				PlayerPrefs.SetInt("highScore", highScore);
@@ -363,7 +363,7 @@ public class HoopGameManager : TalraTia.Tech.SingletonMB<HoopGameManager>, MMEve
 				opponent.Win(score < opponentScore);
 			}
 
-			MMGameEvent.Trigger(25, score, perfect, money,longestStreak,longestPerfect);
+			MMGameEvent.Trigger(maxShots, score, perfect, money,longestStreak,longestPerfect);
 			StartCoroutine(GameEndCO());
 		}
 		
@@ -374,9 +374,7 @@ public class HoopGameManager : TalraTia.Tech.SingletonMB<HoopGameManager>, MMEve
 		yield return new WaitForSeconds(3);
 		if(gameMode == GameMode.single)
 		{
-			// highScore was already raised to score above, so this comparison is false whenever
-			// the run set a new record.
-			endUI.ShowResult(score > highScore);
+			endUI.ShowResult(newBest);
 		}else
 		{
 			if (score > opponentScore)
