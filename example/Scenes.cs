@@ -146,7 +146,7 @@ public static class Scenes
         var cameraDefend = Add<CinemachineVirtualCamera>(Go("CameraDefend", null, 2, 3, 0));
         cameraDefend.gameObject.SetActive(false);
         Praise();
-        PowerBar(canvas);
+        PowerBar(hud);
         Add<MMAchievementRules>(Go("AchievementRules"));
         Add<AdsManager>(Go("AdsManager"));
 
@@ -294,7 +294,7 @@ public static class Scenes
         offline._coinsAnimation = Add<Animation>(Go("OfflineCoinsAnimation", offline.gameObject));
         offline._coinsAnimation.gameObject.SetActive(false);
         View<GameComplete>("GameComplete", canvas);
-        var hint = Tmp("Hint", canvas);
+        var hint = Tmp("Hint", inGame.gameObject);
 
         Add<UIManager>(Go("UIManager"));
         Add<AdsManager>(Go("AdsManager"));
@@ -323,7 +323,7 @@ public static class Scenes
         cameras.CMFollowPlayer = Add<CinemachineVirtualCamera>(Go("CMFollowPlayer", rig, -8, 3, 0));
         cameras.lookTarget = launcher.target;
         Praise();
-        PowerBar(canvas);
+        PowerBar(inGame.gameObject);
 
         // The player's group is made anew each round: its own ball holder, rack and player.
         var group = Go("PlayerGroup", prefabs);
@@ -457,9 +457,9 @@ public static class Scenes
         praise.distance = 1;
     }
 
-    static void PowerBar(GameObject canvas)
+    static void PowerBar(GameObject screen)
     {
-        var bar = Add<SliderUpdater>(Go("PowerBar", canvas));
+        var bar = Add<SliderUpdater>(Go("PowerBar", screen));
         bar.slider = Add<Slider>(Go("Power", bar.gameObject));
         bar.slider.gameObject.SetActive(false);
     }

@@ -18,7 +18,6 @@ namespace UnityEngine
 		public static bool operator ==(Object a, Object b) => IsNull(a) ? IsNull(b) : !IsNull(b) && ReferenceEquals(a, b);
 		public static bool operator !=(Object a, Object b) => !(a == b);
 		public static implicit operator bool(Object o) => !IsNull(o);
-		public override string ToString() => name;
 
 		public static void Destroy(Object obj, float t = 0f) => Host.Destroy(obj, t);
 		public static T Instantiate<T>(T original) where T : Object => Cloner.Clone(original);
@@ -36,7 +35,6 @@ namespace UnityEngine
 		public override string name { get => go.name; set => go.name = value; }
 		public string tag { get => go.tag; set => go.tag = value; }
 		public T GetComponent<T>() => go.GetComponent<T>();
-		public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
 	}
 
 	public class Behaviour : Component
@@ -95,14 +93,15 @@ namespace UnityEngine
 		public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 		public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
 
-		public T GetComponentInChildren<T>(bool includeInactive = false)
+		/// <summary>Depth first, on active objects only.</summary>
+		public T GetComponentInChildren<T>()
 		{
-			if (!includeInactive && !activeInHierarchy) return default;
+			if (!activeInHierarchy) return default;
 			var own = GetComponent<T>();
 			if (own != null) return own;
 			foreach (Transform child in transform)
 			{
-				var found = child.gameObject.GetComponentInChildren<T>(includeInactive);
+				var found = child.gameObject.GetComponentInChildren<T>();
 				if (found != null) return found;
 			}
 			return default;
@@ -125,7 +124,6 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(IEnumerator routine) => Host.StartCoroutine(this, routine);
 		public void StopCoroutine(IEnumerator routine) => Host.StopCoroutines(this, routine);
-		public void StopCoroutine(Coroutine routine) => Host.StopCoroutines(this, routine);
 		public void StopAllCoroutines() => Host.StopCoroutines(this, null);
 	}
 
@@ -151,9 +149,7 @@ namespace UnityEngine
 		internal bool done;
 	}
 
-	public class YieldInstruction { }
-
-	public sealed class WaitForSeconds : YieldInstruction
+	public sealed class WaitForSeconds
 	{
 		internal readonly float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
@@ -161,7 +157,8 @@ namespace UnityEngine
 
 	/// <summary>
 	/// The host's side of the engine: it runs fixed frames and keeps what is alive. Frame order:
-	/// input, physics, Start, Update, coroutines, tweens and timers, then destroys and scene loads.
+	/// input, physics, Start, Update, the host's UI event, coroutines, tweens and timers, then
+	/// destroys and scene loads.
 	/// </summary>
 	public static class Host
 	{
@@ -179,7 +176,7 @@ namespace UnityEngine
 		internal static int suspended;
 		internal static double Now => frame / 60.0;
 
-		/// <summary>One frame; a host's UI event runs after Update, where Unity's event system runs.</summary>
+		/// <summary>One frame; a UI event runs after Update, where Unity's event system runs.</summary>
 		public static void Step(Action uiEvent = null)
 		{
 			frame++;
@@ -397,7 +394,7 @@ namespace UnityEngine
 		internal static void StopCoroutines(MonoBehaviour owner, object which)
 		{
 			foreach (var co in coroutines)
-				if (ReferenceEquals(co.owner, owner) && (which == null || which == co.root || which == co)) co.done = true;
+				if (ReferenceEquals(co.owner, owner) && (which == null || which == co.root)) co.done = true;
 		}
 	}
 

@@ -196,7 +196,7 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		Material _material;
-		public Material material { get => _material ?? (_material = new Material(Shader.Find("Standard"))); set => _material = value; }
+		public Material material => _material ?? (_material = new Material(Shader.Find("Standard")));
 	}
 
 	public class AudioClip : Object

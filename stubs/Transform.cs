@@ -99,7 +99,6 @@ namespace UnityEngine
 		public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
 		public override bool Equals(object o) => o is Vector3 v && this == v;
 		public override int GetHashCode() => HashCode.Combine(x, y, z);
-		public override string ToString() => $"({x:F2}, {y:F2}, {z:F2})";
 
 		public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
 		public static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
@@ -175,7 +174,6 @@ namespace UnityEngine
 		public Color(float r, float g, float b, float a = 1f) { this.r = r; this.g = g; this.b = b; this.a = a; }
 		public static Color white => new Color(1, 1, 1);
 		public static Color green => new Color(0, 1, 0);
-		public override string ToString() => $"RGBA({r:F3}, {g:F3}, {b:F3}, {a:F3})";
 	}
 
 	public static class Mathf
@@ -189,7 +187,6 @@ namespace UnityEngine
 		public static float Cos(float f) => (float)Math.Cos(f);
 		public static float Pow(float f, float p) => (float)Math.Pow(f, p);
 		public static float Sign(float f) => f >= 0 ? 1 : -1;
-		public static float Min(float a, float b) => Math.Min(a, b);
 		public static int Min(int a, int b) => Math.Min(a, b);
 		public static float Max(float a, float b) => Math.Max(a, b);
 		public static int Max(int a, int b) => Math.Max(a, b);
@@ -197,7 +194,6 @@ namespace UnityEngine
 		public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
 		public static float Clamp01(float value) => Clamp(value, 0, 1);
 		public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
-		public static float LerpUnclamped(float a, float b, float t) => a + (b - a) * t;
 	}
 
 	public static class Random

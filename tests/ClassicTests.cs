@@ -216,6 +216,23 @@ public class ClassicTests
     }
 
     [Fact]
+    public void The_claimed_reward_text_rises_fades_and_hides()
+    {
+        Game.Start(null);
+        MMGameEvent.Trigger(25, 20, 0, 3, 5, 0);
+        Game.Click("AchievementsButton");
+        Game.Click("ClaimButton");
+        var reward = Game.Find<FloatingText>("Reward");
+        Assert.Equal("+50", reward.text.text);
+        float y = reward.transform.position.y;
+        Game.Wait(0.5f);
+        Assert.True(reward.transform.position.y > y);
+        Assert.InRange(reward.text.color.a, 0.45f, 0.55f);
+        Game.Wait(0.6f);
+        Assert.False(reward.gameObject.activeSelf);
+    }
+
+    [Fact]
     public void The_first_play_tutorial_steps_from_press_to_release()
     {
         Game.Start(null);

@@ -1,7 +1,6 @@
 using TalraTia.Tech;
 using TalraTia.Tech.Demo;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 /// <summary>Parts that no scene of the game holds, on objects the test makes.</summary>
@@ -31,23 +30,6 @@ public class PartsTests
         Assert.False(first.activeSelf);
         Assert.Same(first, pool.GetObject());
         Assert.NotSame(first, pool.GetObject());
-    }
-
-    [Fact]
-    public void FloatingText_rises_fades_and_hides()
-    {
-        Host.Reset();
-        var floating = new GameObject("Reward").AddComponent<FloatingText>();
-        floating.text = floating.gameObject.AddComponent<Text>();
-        floating.floatSpeed = 0.1f;
-        Host.Step();
-        floating.SetText("+50");
-        floating.Play(Vector3.zero);
-        Host.Run(0.5f);
-        Assert.True(floating.transform.position.y > 2);
-        Assert.InRange(floating.text.color.a, 0.45f, 0.55f);
-        Host.Run(0.6f);
-        Assert.False(floating.gameObject.activeSelf);
     }
 
     [Fact]
