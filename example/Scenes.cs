@@ -178,7 +178,6 @@ public static class Scenes
         manager.lookTarget = launcher.target;
 
         // Spots: side by side in ai_mode_1, shooter and defender face each other in ai_mode_2.
-        var toHoop = Quaternion.LookRotation(Vector3.right, Vector3.up);
         manager.playerPos1 = Go("PlayerPos1", null, -4.5f, 0, 0).transform;
         manager.playerPos2 = Go("PlayerPos2", null, -4.5f, 0, -1.5f).transform;
         manager.opponentPos2 = Go("OpponentPos2", null, -4.5f, 0, 1.5f).transform;
@@ -200,12 +199,7 @@ public static class Scenes
         var avatars = Go("Avatars");
         var avatar = Player("AvatarPlayer", avatars, null, launcher);
         manager.characterAvaters = new[] { avatar.gameObject, Opponent("Opponent1", avatars, launcher), Opponent("Opponent2", avatars, launcher) };
-        foreach (var a in manager.characterAvaters)
-        {
-            a.transform.rotation = toHoop;
-            a.SetActive(false);
-        }
-        manager.player.transform.rotation = toHoop;
+        foreach (var a in manager.characterAvaters) a.SetActive(false);
     }
 
     static void BuildIncremental()
@@ -330,7 +324,7 @@ public static class Scenes
         var holder = Add<BallHolder>(Go("BallHolder", group));
         for (int i = 0; i < 20; i++) Ball(ballPrefab, holder.gameObject);
         var rack = Rack("Rack", group, 20, -5.5f, 0);
-        Player("Player", group, rack, launcher).transform.rotation = Quaternion.LookRotation(Vector3.right, Vector3.up);
+        Player("Player", group, rack, launcher);
 
         manager = Add<GameManager>(Go("GameManager"));
         Add<AudioSource>(manager.gameObject);
@@ -416,6 +410,7 @@ public static class Scenes
     static GameObject Avatar(string name, GameObject parent)
     {
         var avatar = Go(name, parent, -4.5f, 0, 0);
+        avatar.transform.rotation = Quaternion.LookRotation(Vector3.right, Vector3.up);
         Add<Animator>(avatar);
         Add<CharacterController>(avatar);
         Go("Hand", avatar, 0, 2, 0);
