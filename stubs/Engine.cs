@@ -21,10 +21,12 @@ namespace UnityEngine
 
 		public static void Destroy(Object obj, float t = 0f) => Host.Destroy(obj, t);
 		public static T Instantiate<T>(T original) where T : Object => Cloner.Clone(original);
-		public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
+		// Singletons look up a missing manager every frame, so the first match ends the search.
+		public static T FindObjectOfType<T>() where T : Object => Live<T>().FirstOrDefault();
+		public static T[] FindObjectsOfType<T>() where T : Object => Live<T>().ToArray();
 
-		public static T[] FindObjectsOfType<T>() where T : Object =>
-			Host.components.OfType<T>().Where(c => (c as Component).gameObject.activeInHierarchy).ToArray();
+		static IEnumerable<T> Live<T>() where T : Object =>
+			Host.components.OfType<T>().Where(c => (c as Component).gameObject.activeInHierarchy);
 	}
 
 	public class Component : Object
