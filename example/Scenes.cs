@@ -427,7 +427,7 @@ public static class Scenes
         return player;
     }
 
-    /// <summary>The AI's animations pick the ball and let it go through animation events.</summary>
+    /// <summary>The AI's animations pick the ball, jump and let it go through animation events.</summary>
     static GameObject Opponent(string name, GameObject parent, BallLauncher launcher)
     {
         var opponent = Add<AiPlayerController>(Avatar(name, parent));
@@ -437,6 +437,7 @@ public static class Scenes
         opponent.waitTime = 2;
         var animator = opponent.GetComponent<Animator>();
         animator.AddEvent("hasBall", false, "PickBall", 0.5f);
+        animator.AddEvent("prepare", true, "ShootBegin", 0f);
         animator.AddEvent("shoot", true, "ShootBall", 0.2f);
         return opponent.gameObject;
     }

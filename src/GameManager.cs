@@ -397,6 +397,7 @@ public class GameManager : SingletonMB<GameManager>
     public void GameEnd()
     {
         player.SetPant(true);
+        careerShoots += maxShots;
         StartCoroutine(GameEndCO());
     }
 

@@ -469,13 +469,12 @@ public class HoopGameManager : TalraTia.Tech.SingletonMB<HoopGameManager>, MMEve
 		{
 			perfect++;
 			perfectInRow++;
+			if (longestPerfect < perfectInRow)
+				longestPerfect = perfectInRow;
 			Debug.Log("perfect " + perfect + " " + perfectInRow);
 		}
 		else
 		{
-			if (longestPerfect < perfectInRow)
-				longestPerfect = perfectInRow;
-			
 				perfectInRow = 0;
 		}
 	}

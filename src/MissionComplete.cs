@@ -194,6 +194,10 @@ public class MissionComplete : View<MissionComplete>
         // Coins paid are the raw score times the multiplier, not the bonus-scaled value shown in
         // the preview.
         SingletonMB<GameManager>.Instance.AddCoins(SingletonMB<GameManager>.Instance.CurrentScore * times);
+        // Stops the progression coroutine if it is still running, and hides before the phase
+        // change, whose main menu shows this view again with the goals.
+        StopAllCoroutines();
+        Hide();
         if (moveToNextLevel)
         {
             if (!nextLevelTriggered)
@@ -208,9 +212,6 @@ public class MissionComplete : View<MissionComplete>
         {
             SingletonMB<GameManager>.Instance.NextLevelClick();
         }
-        // Stops the progression coroutine if it is still running before the view hides.
-        StopAllCoroutines();
-        Hide();
     }
 
     public void ContinueClick(int times = 1)

@@ -137,9 +137,11 @@ public class ClassicTests
         var floating = Game.Find<FloatingObject>("FloatingObject").transform;
         var start = floating.position;
         Assert.Equal("0 : 0", Game.Text("Score"));
+        // The computer jumps to shoot.
+        Assert.True(Game.WaitFor(() => Manager.opponent.transform.position.y > 0.5f));
         Shots(5);
         Assert.True(Game.WaitFor(() => Game.Shown("Rank"), 30));
-        Assert.Equal("6 : 5", Game.Text("Score"));
+        Assert.Equal("6 : 4", Game.Text("Score"));
         Assert.NotEqual(start, floating.position);
         // Five shots were taken, and five count.
         Assert.Equal(5, PlayerPrefs.GetInt("careerShoots"));
@@ -204,9 +206,9 @@ public class ClassicTests
         Game.Click("RestartButton");
         Game.Click("AchievementsButton");
         var rows = Rows();
-        Assert.Equal(new[] { "Claim", "Claim", "Claim", "Claim", "Locked", "Locked", "Locked" }, rows.Select(r => r.buttonText.text));
-        Assert.Equal("Shoot 50 times in total", rows[4].desc.text);
-        Assert.Equal("25/50", rows[4].progressText.text);
+        Assert.Equal(new[] { "Claim", "Claim", "Claim", "Claim", "Claim", "Locked", "Locked" }, rows.Select(r => r.buttonText.text));
+        Assert.Equal("Shoot 50 times in total", rows[5].desc.text);
+        Assert.Equal("25/50", rows[5].progressText.text);
         Game.Click("ClaimButton");
         Assert.Equal(50, PlayerPrefs.GetInt("coins"));
         Game.Restart(null);
@@ -384,6 +386,7 @@ public class ClassicTests
     public void Achievement_rules_add_progress_unlock_save_and_reset()
     {
         Game.Start(null);
+        Resources.Load<MMAchievementList>("Achievements").ResetAchievements();
         MMGameEvent.Trigger(25, 10, 2, 3, 4, 1);
         MMAchievement Of(GoalTypes type) => MMAchievementManager.AchievementsList.Single(a => a.goalTypes == type);
         Assert.True(Of(GoalTypes.moneyInGame).UnlockedStatus);

@@ -106,6 +106,10 @@ public class IncrementalTests
         Assert.Equal("LEVEL FAILED", Game.Text("MissionTitle"));
         Assert.Equal("missed", Game.Text("Goal1Cross"));
         Assert.Equal(1, Manager.CurrentLevel);
+        Game.Click("ContinueButton");
+        Game.Wait(1.5f);
+        Assert.Contains("Goal1Text", Game.Screen);
+        Round(0.1f);
         Game.Click("SkipButton");
         Assert.Equal(2, Manager.CurrentLevel);
     }
@@ -223,6 +227,9 @@ public class IncrementalTests
         Game.Click("ObjectiveButton");
         Assert.True(Game.Shown("Mission"));
         Assert.Contains("CloseButton", Game.Screen);
+        Game.Click("CloseButton");
+        Round();
+        Assert.Equal(60, PlayerPrefs.GetInt("careerShoots"));
     }
 
     [Fact]

@@ -62,7 +62,8 @@ namespace MoreMountains.Tools
 		/// </summary>
 		public static void ResetAchievements(string listID)
 		{
-			File.Delete(SavePath(listID));
+			if (File.Exists(SavePath(listID)))
+				File.Delete(SavePath(listID));
 			if (listID == _listID)
 			{
 				foreach (MMAchievement achievement in AchievementsList)
