@@ -36,8 +36,7 @@ public static class Scenes
     {
         var prefabs = Go("Prefabs");
         prefabs.SetActive(false);
-        var bounce = AudioClip.Create("bounce", 11025, 1, 44100, false);
-        var ballPrefab = BallPrefab(prefabs, bounce);
+        var ballPrefab = BallPrefab(prefabs);
         var skyboxes = Skyboxes();
         HoopGameManager manager = null;
 
@@ -206,7 +205,7 @@ public static class Scenes
     {
         var prefabs = Go("Prefabs");
         prefabs.SetActive(false);
-        var ballPrefab = BallPrefab(prefabs, AudioClip.Create("bounce", 11025, 1, 44100, false));
+        var ballPrefab = BallPrefab(prefabs);
         GameManager manager = null;
 
         var canvas = Go("Canvas");
@@ -378,7 +377,7 @@ public static class Scenes
         return court;
     }
 
-    static GameObject BallPrefab(GameObject prefabs, AudioClip bounce)
+    static GameObject BallPrefab(GameObject prefabs)
     {
         var ball = Go("Ball", prefabs);
         Add<SphereCollider>(ball).radius = 0.12f;
@@ -387,7 +386,7 @@ public static class Scenes
         Go("MoneyEffect", ball).SetActive(false);
         var basketBall = Add<BasketBall>(ball);
         basketBall.ballSkin = Go("MoneySkin", ball);
-        Add<CollisionHandler>(ball).collisionAudio = bounce;
+        Add<CollisionHandler>(ball).collisionAudio = AudioClip.Create("bounce", 11025, 1, 44100, false);
         return ball;
     }
 

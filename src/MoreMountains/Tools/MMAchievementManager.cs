@@ -53,8 +53,9 @@ namespace MoreMountains.Tools
 		{
 			SerializedMMAchievementManager saved = new SerializedMMAchievementManager();
 			saved.Achievements = AchievementsList.Select(a => new SerializedMMAchievement(a.AchievementID, a.UnlockedStatus, a.ProgressCurrent, a.claimed)).ToArray();
-			Directory.CreateDirectory(Path.GetDirectoryName(SavePath(_listID)));
-			File.WriteAllText(SavePath(_listID), JsonUtility.ToJson(saved));
+			string path = SavePath(_listID);
+			Directory.CreateDirectory(Path.GetDirectoryName(path));
+			File.WriteAllText(path, JsonUtility.ToJson(saved));
 		}
 
 		/// <summary>
@@ -62,8 +63,9 @@ namespace MoreMountains.Tools
 		/// </summary>
 		public static void ResetAchievements(string listID)
 		{
-			if (File.Exists(SavePath(listID)))
-				File.Delete(SavePath(listID));
+			string path = SavePath(listID);
+			if (File.Exists(path))
+				File.Delete(path);
 			if (listID == _listID)
 			{
 				foreach (MMAchievement achievement in AchievementsList)
