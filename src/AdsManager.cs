@@ -25,6 +25,7 @@ public class AdsManager : SingletonMB<AdsManager>, IUnityAdsListener
         while (!Advertisement.IsReady (PlacementIdBanner)) {
             yield return new WaitForSeconds(0.5f); 
         }
+        ShowBanner();
     }
 
     public void ShowBanner(){
@@ -41,13 +42,12 @@ public class AdsManager : SingletonMB<AdsManager>, IUnityAdsListener
     }
 
     /// <summary>
-    /// The callback is stored after Show starts. If Show finishes immediately, the callback is not
-    /// called.
+    /// The callback is stored before Show starts, so a show that finishes at once still calls it.
     /// </summary>
     public void ShowRewardVideo(Action<bool> onComplete)
     {
-        Advertisement.Show(PlacementIdReward);
         _onComplete = onComplete;
+        Advertisement.Show(PlacementIdReward);
     }
 
     public bool IsRewardVideoReady()
@@ -74,11 +74,15 @@ public class AdsManager : SingletonMB<AdsManager>, IUnityAdsListener
     }
 
     /// <summary>
-    /// Finished reports true and Skipped reports false. Failed calls nothing. The callback is
-    /// always cleared, so it fires at most once.
+    /// Only the reward placement reports. Finished reports true, Skipped and Failed report false.
+    /// The callback is then cleared, so it fires at most once.
     /// </summary>
     public void OnUnityAdsDidFinish(string placementId, ShowResult showResult)
     {
+        if (placementId != PlacementIdReward)
+        {
+            return;
+        }
         if (showResult == ShowResult.Finished)
         {
             if (_onComplete != null)
@@ -95,7 +99,7 @@ public class AdsManager : SingletonMB<AdsManager>, IUnityAdsListener
         }
         else if (showResult == ShowResult.Failed)
         {
-            
+            _onComplete?.Invoke(false);
         }
         _onComplete = null;
     }

@@ -34,6 +34,8 @@ public class BonusController : SingletonMB<BonusController>
     IEnumerator Reset()
     {
         transform.position = _startPos;
+        // Update places the ring by the timer, so the timer goes back to the start too.
+        _timer = 0;
         _collider.enabled = false;
 
         _ring.SetActive(false);

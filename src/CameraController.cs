@@ -30,8 +30,12 @@ public class CameraController : SingletonMB<CameraController>
             this._resets.Add(temp);
         }
 
-        // The subscription is never removed. A destroyed controller would still receive events.
         GameManager.onGamePhaseChanged += GamePhaseChanged;
+    }
+
+    private void OnDestroy()
+    {
+        GameManager.onGamePhaseChanged -= GamePhaseChanged;
     }
 
     private List<ObjectResetPositions> _resets = new List<ObjectResetPositions>();

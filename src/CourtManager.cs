@@ -141,8 +141,7 @@ public class CourtManager : SingletonMB<CourtManager>
         // Waits 0.45 s, which is just under the 0.5 s rise, so the pulse starts as the hoop
         // settles.
         yield return new WaitForSeconds(0.45f);
-        _hoop.transform.DOScale(Vector3.one * 1.3F, 0.2f);
-        _hoop.transform.DOScale(Vector3.one, 0.2f);
+        _hoop.transform.DOScale(Vector3.one * 1.3F, 0.2f).OnComplete(() => _hoop.transform.DOScale(Vector3.one, 0.2f));
         // Callers run while camera follow is still off for another 5.1 s.
         onCompleted?.Invoke();
 

@@ -23,7 +23,7 @@ public class FloatingText : MonoBehaviour
     public void Play(Vector3 v)
     {
         gameObject.SetActive(true);
-        // Always restarts from the position captured in Start; the argument is not used.
+        oriPos = v;
         transform.position = oriPos  ;
         timeLeft = floatTime;
     }

@@ -250,7 +250,7 @@ public class GameManager : SingletonMB<GameManager>
         {
             if (_coins < 0)
             {
-                _coins = BinaryPrefs.GetInt(Constants.Coins, 99999999);
+                _coins = BinaryPrefs.GetInt(Constants.Coins, 0);
                 if (_coins < 0)
                 {
                     _coins = 0;
@@ -281,7 +281,7 @@ public class GameManager : SingletonMB<GameManager>
     {
         get
         {
-            return PlayerPrefs.GetInt("coins", 99999999);
+            return PlayerPrefs.GetInt("coins", 0);
         }
 
         set
@@ -293,7 +293,7 @@ public class GameManager : SingletonMB<GameManager>
     {
         get
         {
-            return PlayerPrefs.GetInt("careerShoots", 99999999);
+            return PlayerPrefs.GetInt("careerShoots", 0);
         }
 
         set
@@ -305,7 +305,7 @@ public class GameManager : SingletonMB<GameManager>
     {
         get
         {
-            return PlayerPrefs.GetInt("careerPoints", 99999999);
+            return PlayerPrefs.GetInt("careerPoints", 0);
         }
 
         set
@@ -605,7 +605,8 @@ public class GameManager : SingletonMB<GameManager>
 
         perfectText.gameObject.SetActive(true);
 
-        StartCoroutine(SHowHintCO());
+        if (hintCO != null) StopCoroutine(hintCO);
+        hintCO = StartCoroutine(SHowHintCO());
     }
 
     public void ShowHint(string text)
@@ -613,12 +614,14 @@ public class GameManager : SingletonMB<GameManager>
         perfectText.text = text;
         perfectText.gameObject.SetActive(true);
 
-        StartCoroutine(SHowHintCO());
+        if (hintCO != null) StopCoroutine(hintCO);
+        hintCO = StartCoroutine(SHowHintCO());
     }
 
     /// <summary>
-    /// Every call starts its own 1.5 s timer to hide the text.
+    /// A new hint stops the previous hint's timer, so each text stays its full 1.5 s.
     /// </summary>
+    Coroutine hintCO;
     IEnumerator SHowHintCO()
     {
         yield return new WaitForSeconds(1.5f);
@@ -656,6 +659,7 @@ public class GameManager : SingletonMB<GameManager>
             else
             {
                 perfectInArow = 1;
+                maxPerfectInArow = Mathf.Max(maxPerfectInArow, perfectInArow);
             }
         }
         else
@@ -700,6 +704,7 @@ public class GameManager : SingletonMB<GameManager>
         else
         {
             pointsInArow = 1;
+            maxPointsInArow = Mathf.Max(maxPointsInArow, pointsInArow);
         }
 
         shots++;

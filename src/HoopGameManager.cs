@@ -414,7 +414,8 @@ public class HoopGameManager : TalraTia.Tech.SingletonMB<HoopGameManager>, MMEve
 	{
 		perfectText.text = "Too Slow";
 		perfectText.gameObject.SetActive(true);
-		StartCoroutine(SHowHintCO());
+		if (hintCO != null) StopCoroutine(hintCO);
+		hintCO = StartCoroutine(SHowHintCO());
 	}
 	
 	void ShowHint(float accrucy, float pressTime)
@@ -442,16 +443,20 @@ public class HoopGameManager : TalraTia.Tech.SingletonMB<HoopGameManager>, MMEve
 			return;
 		}
 		perfectText.gameObject.SetActive(true);
-		StartCoroutine(SHowHintCO());
+		if (hintCO != null) StopCoroutine(hintCO);
+		hintCO = StartCoroutine(SHowHintCO());
 	}
 
 	public void ShowHint(string text)
 	{
 		perfectText.text = text;
 		perfectText.gameObject.SetActive(true);
-		StartCoroutine(SHowHintCO());
+		if (hintCO != null) StopCoroutine(hintCO);
+		hintCO = StartCoroutine(SHowHintCO());
 	}
 
+	// A new hint stops the previous hint's timer, so each text stays its full 1.5 s.
+	Coroutine hintCO;
 	IEnumerator SHowHintCO()
 	{
 		yield return new WaitForSeconds(1.5f);

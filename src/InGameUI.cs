@@ -60,10 +60,12 @@ public class InGameUI : View<InGameUI>
 
         _comboText.text = text;
         _comboText.gameObject.SetActive(true);
-        // Each call starts its own hide timer, so an earlier timer can hide a newer text before
-        // its full 1.5 seconds.
-        StartCoroutine(_FadeComboText());
+        // A new text stops the earlier hide timer, so it stays its full 1.5 seconds.
+        if (_fadeCombo != null) StopCoroutine(_fadeCombo);
+        _fadeCombo = StartCoroutine(_FadeComboText());
     }
+
+    Coroutine _fadeCombo;
 
     IEnumerator _FadeComboText()
     {

@@ -191,8 +191,7 @@ public class MissionComplete : View<MissionComplete>
         _coinsAnimation.gameObject.SetActive(true);
         yield return new WaitForSeconds(1);
         _coinsAnimation.gameObject.SetActive(false);
-        // Coins paid are the raw score times the multiplier, not the bonus-scaled value shown in
-        // the preview.
+        // AddCoins applies the coin bonus, so a single payment matches the preview.
         SingletonMB<GameManager>.Instance.AddCoins(SingletonMB<GameManager>.Instance.CurrentScore * times);
         // Stops the progression coroutine if it is still running, and hides before the phase
         // change, whose main menu shows this view again with the goals.

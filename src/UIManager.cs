@@ -15,6 +15,11 @@ public class UIManager : SingletonMB<UIManager>
         GameManager.onGamePhaseChanged += OnGamePhaseChanged;
     }
 
+    void OnDestroy()
+    {
+        GameManager.onGamePhaseChanged -= OnGamePhaseChanged;
+    }
+
     private void OnGamePhaseChanged(GamePhase _oldPhase, GamePhase _newPhase)
     {
         

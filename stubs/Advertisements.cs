@@ -1,4 +1,4 @@
-// Stands in for Unity Ads, an ad service that is not rebuilt: placements are ready once initialised, and a shown one finishes on a later frame.
+// Stands in for Unity Ads, an ad service that is not rebuilt: placements are ready once initialised, a shown one finishes on a later frame, and a shown banner is logged.
 using System.Collections.Generic;
 
 namespace UnityEngine.Advertisements
@@ -36,7 +36,7 @@ namespace UnityEngine.Advertisements
 		public static class Banner
 		{
 			public static void SetPosition(BannerPosition position) { }
-			public static void Show(string placementId) { }
+			public static void Show(string placementId) => Debug.Log("Banner shown: " + placementId);
 			public static void Hide() { }
 		}
 	}

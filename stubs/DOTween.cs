@@ -4,21 +4,37 @@ using UnityEngine;
 
 namespace DG.Tweening
 {
-	public class Tweener { }
+	public delegate void TweenCallback();
+
+	public class Tweener
+	{
+		internal TweenCallback onComplete;
+	}
+
+	public static class TweenSettingsExtensions
+	{
+		public static Tweener OnComplete(this Tweener t, TweenCallback action)
+		{
+			t.onComplete = action;
+			return t;
+		}
+	}
 
 	public static class ShortcutExtensions
 	{
 		static Tweener Run(Transform target, float duration, Action<float> step)
 		{
 			float start = Time.time;
+			var tweener = new Tweener();
 			Host.Every(() =>
 			{
 				if (!target) return false;
 				float k = duration > 0 ? Mathf.Clamp01((Time.time - start) / duration) : 1;
 				step(k);
+				if (k >= 1) tweener.onComplete?.Invoke();
 				return k < 1;
 			});
-			return new Tweener();
+			return tweener;
 		}
 
 		public static Tweener DOMoveX(this Transform target, float endValue, float duration)

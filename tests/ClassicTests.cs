@@ -47,7 +47,8 @@ public class ClassicTests
     {
         Game.Start("NewMissions");
         Assert.Equal("Incremental", SceneManager.GetActiveScene().name);
-        Game.Start("AiMode1");
+        // The banner shows once its placement is ready.
+        Assert.Contains("Banner shown: banner", Log(() => Game.Start("AiMode1")));
         Assert.Equal("Classic", SceneManager.GetActiveScene().name);
     }
 
@@ -223,9 +224,12 @@ public class ClassicTests
         Game.Start(null);
         MMGameEvent.Trigger(25, 20, 0, 3, 5, 0);
         Game.Click("AchievementsButton");
+        foreach (var row in Rows()) row.button.transform.position = new Vector3(2, 1, 0);
         Game.Click("ClaimButton");
         var reward = Game.Find<FloatingText>("Reward");
         Assert.Equal("+50", reward.text.text);
+        // It rises from over the claimed row.
+        Assert.Equal(2, reward.transform.position.x);
         float y = reward.transform.position.y;
         Game.Wait(0.5f);
         Assert.True(reward.transform.position.y > y);

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -19,9 +18,6 @@ static class Game
     {
         if (!keepData) NewData();
         Host.Reset();
-        // In one process the incremental scene is built many times; its static event would keep
-        // the old scenes' listeners, which the real game never has.
-        typeof(GameManager).GetField("onGamePhaseChanged", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         UnityEngine.Random.InitState(seed);
         Program.Boot(group);
     }

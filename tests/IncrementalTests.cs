@@ -42,6 +42,7 @@ public class IncrementalTests
         Assert.Equal("LEVEL 1", Game.Text("MissionTitle"));
         Assert.Equal("Score 15 points", Game.Text("Goal1Text"));
         Assert.Equal("lv 0", Game.Text("AccuracyLevel"));
+        Assert.Equal("0", Game.Text("Coins"));
         Game.Click("StartButton");
         Assert.True(Game.Shown("ScoreScreen"));
         Assert.False(Game.Shown("MainMenu") || Game.Shown("Shop") || Game.Shown("Mission"));
@@ -204,6 +205,11 @@ public class IncrementalTests
     [Fact]
     public void The_settings_screen_shows_career_figures_and_switches_sound_and_the_objective_shows_in_a_round()
     {
+        Game.Start(Group);
+        Game.Click("SettingsButton");
+        // A new player has no career yet.
+        Assert.Equal("0/0", Game.Text("SettingsShots"));
+        Assert.Equal("0.00%", Game.Text("SettingsPercentage"));
         Game.NewData();
         PlayerPrefs.SetInt("careerPoints", 30);
         PlayerPrefs.SetInt("careerShoots", 40);
