@@ -605,8 +605,7 @@ public class GameManager : SingletonMB<GameManager>
 
         perfectText.gameObject.SetActive(true);
 
-        if (hintCO != null) StopCoroutine(hintCO);
-        hintCO = StartCoroutine(SHowHintCO());
+        StartCoroutine(SHowHintCO());
     }
 
     public void ShowHint(string text)
@@ -614,18 +613,19 @@ public class GameManager : SingletonMB<GameManager>
         perfectText.text = text;
         perfectText.gameObject.SetActive(true);
 
-        if (hintCO != null) StopCoroutine(hintCO);
-        hintCO = StartCoroutine(SHowHintCO());
+        StartCoroutine(SHowHintCO());
     }
 
     /// <summary>
-    /// A new hint stops the previous hint's timer, so each text stays its full 1.5 s.
+    /// Only the latest hint's timer hides the text, so each text stays its full 1.5 s.
     /// </summary>
-    Coroutine hintCO;
+    int hintsShown;
     IEnumerator SHowHintCO()
     {
+        int shown = ++hintsShown;
         yield return new WaitForSeconds(1.5f);
-        perfectText.gameObject.SetActive(false);
+        if (shown == hintsShown)
+            perfectText.gameObject.SetActive(false);
     }
     /// <summary>
     /// index is the 0-based shot number, from 0 to 24.

@@ -414,8 +414,7 @@ public class HoopGameManager : TalraTia.Tech.SingletonMB<HoopGameManager>, MMEve
 	{
 		perfectText.text = "Too Slow";
 		perfectText.gameObject.SetActive(true);
-		if (hintCO != null) StopCoroutine(hintCO);
-		hintCO = StartCoroutine(SHowHintCO());
+		StartCoroutine(SHowHintCO());
 	}
 	
 	void ShowHint(float accrucy, float pressTime)
@@ -443,24 +442,24 @@ public class HoopGameManager : TalraTia.Tech.SingletonMB<HoopGameManager>, MMEve
 			return;
 		}
 		perfectText.gameObject.SetActive(true);
-		if (hintCO != null) StopCoroutine(hintCO);
-		hintCO = StartCoroutine(SHowHintCO());
+		StartCoroutine(SHowHintCO());
 	}
 
 	public void ShowHint(string text)
 	{
 		perfectText.text = text;
 		perfectText.gameObject.SetActive(true);
-		if (hintCO != null) StopCoroutine(hintCO);
-		hintCO = StartCoroutine(SHowHintCO());
+		StartCoroutine(SHowHintCO());
 	}
 
-	// A new hint stops the previous hint's timer, so each text stays its full 1.5 s.
-	Coroutine hintCO;
+	// Only the latest hint's timer hides the text, so each text stays its full 1.5 s.
+	int hintsShown;
 	IEnumerator SHowHintCO()
 	{
+		int shown = ++hintsShown;
 		yield return new WaitForSeconds(1.5f);
-		perfectText.gameObject.SetActive(false);
+		if (shown == hintsShown)
+			perfectText.gameObject.SetActive(false);
 	}
 	
 	public void ShootAccrucy(float accrucy, int index, float pressTime)

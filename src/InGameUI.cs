@@ -60,16 +60,16 @@ public class InGameUI : View<InGameUI>
 
         _comboText.text = text;
         _comboText.gameObject.SetActive(true);
-        // A new text stops the earlier hide timer, so it stays its full 1.5 seconds.
-        if (_fadeCombo != null) StopCoroutine(_fadeCombo);
-        _fadeCombo = StartCoroutine(_FadeComboText());
+        StartCoroutine(_FadeComboText());
     }
 
-    Coroutine _fadeCombo;
-
+    // Only the latest text's timer hides it, so each text stays its full 1.5 seconds.
+    int _combosShown;
     IEnumerator _FadeComboText()
     {
+        int shown = ++_combosShown;
         yield return new WaitForSeconds(1.5f);
-        _comboText.gameObject.SetActive(false);
+        if (shown == _combosShown)
+            _comboText.gameObject.SetActive(false);
     }
 }

@@ -126,7 +126,6 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(IEnumerator routine) => Host.StartCoroutine(this, routine);
 		public void StopCoroutine(IEnumerator routine) => Host.StopCoroutines(this, routine);
-		public void StopCoroutine(Coroutine routine) => Host.StopCoroutines(this, routine);
 		public void StopAllCoroutines() => Host.StopCoroutines(this, null);
 	}
 
@@ -397,7 +396,7 @@ namespace UnityEngine
 		internal static void StopCoroutines(MonoBehaviour owner, object which)
 		{
 			foreach (var co in coroutines)
-				if (ReferenceEquals(co.owner, owner) && (which == null || which == co.root || which == co)) co.done = true;
+				if (ReferenceEquals(co.owner, owner) && (which == null || which == co.root)) co.done = true;
 		}
 	}
 
