@@ -113,7 +113,7 @@ public class CourtManager : SingletonMB<CourtManager>
         // Matches the 1 s hoop drop and props collapse.
         yield return new WaitForSeconds(1.0f);
 
-        Singleton<PlayerController>.Instance.balls.transform.DOMoveX(-50, 1);
+        PlayerController.Instance.balls.transform.DOMoveX(-50, 1);
         _currentCourtGroup.Item1.transform.DOMoveX(-25, .5f);
 
         _nextGroup.transform.DOMoveX(50, 1);

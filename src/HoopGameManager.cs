@@ -421,7 +421,7 @@ public class HoopGameManager : TalraTia.Tech.SingletonMB<HoopGameManager>, MMEve
 	{
 		//100% do not show any text if the perfect is a reward
 		if(ABTestController.HapticsRewardsWording && accrucy > 0.95 && 
-		   Singleton<PlayerController>.Instance.shots % shotsPerPos != 0)
+		   PlayerController.Instance.shots % shotsPerPos != 0)
 		{
 			ReinforcementController.Instance.ShowPositive(1.3f);
 			return;

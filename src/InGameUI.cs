@@ -14,9 +14,9 @@ public class InGameUI : View<InGameUI>
     void Start()
     {
         // Null check guards scenes where the game manager is not yet present.
-        if(SingletonMB<GameManager>.Instance != null)
+        if(GameManager.Instance != null)
         {
-            _coinsText.text = $"{SingletonMB<GameManager>.Instance.Coins}"; 
+            _coinsText.text = $"{GameManager.Instance.Coins}"; 
         }
         Show();
     }
@@ -29,12 +29,12 @@ public class InGameUI : View<InGameUI>
 
     public void ShowObjective()
     {
-        SingletonMB<MissionComplete>.Instance.Show();
+        MissionComplete.Instance.Show();
     }
 
     public void ShowSettings()
     {
-        SingletonMB<SettingUI>.Instance.Show();
+        SettingUI.Instance.Show();
     }
 
     /// <summary>

@@ -25,21 +25,21 @@ public class IncrementalDefinition : ScriptableObject
     /// Cost grows by compounding: with CostBase 50 and AccuracyCost 0.1, level 3 costs 50 * 1.1^3 =
     /// 66 after truncation.
     /// </summary>
-    public int CurrentAccuracyCost => (int) (CostBase * Mathf.Pow(AccuracyCost + 1, SingletonMB<GameManager>.Instance.AccuracyLevel));
+    public int CurrentAccuracyCost => (int) (CostBase * Mathf.Pow(AccuracyCost + 1, GameManager.Instance.AccuracyLevel));
     
-    public int CurrentCoinCost => (int) (CostBase * Mathf.Pow(CoinBonusCost + 1, SingletonMB<GameManager>.Instance.CoinsLevel));
+    public int CurrentCoinCost => (int) (CostBase * Mathf.Pow(CoinBonusCost + 1, GameManager.Instance.CoinsLevel));
     
-    public int CurrentOfflineCost => (int) (CostBase * Mathf.Pow(OfflineEarningsCost + 1, SingletonMB<GameManager>.Instance.OfflineLevel));
+    public int CurrentOfflineCost => (int) (CostBase * Mathf.Pow(OfflineEarningsCost + 1, GameManager.Instance.OfflineLevel));
     
 
     /// <summary>
     /// Linear up to level 100 (0.01 per level gives 1.0 there) and fixed at 1 above it.
     /// </summary>
-    public float CurrentAccuracy => SingletonMB<GameManager>.Instance.AccuracyLevel <= 100 ? AccuracyValue * SingletonMB<GameManager>.Instance.AccuracyLevel : 1;
+    public float CurrentAccuracy => GameManager.Instance.AccuracyLevel <= 100 ? AccuracyValue * GameManager.Instance.AccuracyLevel : 1;
 
-    public float CurrentCoinBonus => CoinBase * (1+ CoinBonusValue * SingletonMB<GameManager>.Instance.CoinsLevel);
+    public float CurrentCoinBonus => CoinBase * (1+ CoinBonusValue * GameManager.Instance.CoinsLevel);
 
-    public float CurrentOfflineEarnings => OfflineEarningBase * (1+OfflineEarningsValue * SingletonMB<GameManager>.Instance.OfflineLevel);
+    public float CurrentOfflineEarnings => OfflineEarningBase * (1+OfflineEarningsValue * GameManager.Instance.OfflineLevel);
 
     public int OfflineEarnings
     {
@@ -52,12 +52,12 @@ public class IncrementalDefinition : ScriptableObject
             Debug.Log(temp);
             Debug.Log(time);
             
-            if (temp > SingletonMB<GameManager>.Instance.OfflineTime)
+            if (temp > GameManager.Instance.OfflineTime)
             {
 
                 // File-time ticks are 100 ns, so dividing by 10,000,000 gives seconds and by 3600
                 // gives hours; 2.5 hours at 55 per hour pays 137.
-                var offlineSpan =  (temp - SingletonMB<GameManager>.Instance.OfflineTime)/10000000L/3600f;
+                var offlineSpan =  (temp - GameManager.Instance.OfflineTime)/10000000L/3600f;
                 
                 var OfflineThreshold = MaxOfflineSpan;
                 // Earnings stop growing after MaxOfflineSpan hours.

@@ -38,29 +38,29 @@ public class IncrementalUI : View<IncrementalUI>
         // levels.
         RefreshState();
         base.Show(callerFilePath);
-        SingletonMB<AdsManager>.Instance.HideBanner();
+        AdsManager.Instance.HideBanner();
     }
 
     void RefreshState()
     {
-        float coins = SingletonMB<GameManager>.Instance.Coins;
+        float coins = GameManager.Instance.Coins;
         // Buttons are enabled only when coins cover the current cost, so a coin purchase below
         // never drives the balance negative through the UI.
-        _accuracyButton.interactable = coins >= SingletonMB<GameManager>.Instance._IncrementalDefinition.CurrentAccuracyCost;
-        _coinsButton.interactable = coins >= SingletonMB<GameManager>.Instance._IncrementalDefinition.CurrentCoinCost;
-        _offlineButton.interactable = coins >= SingletonMB<GameManager>.Instance._IncrementalDefinition.CurrentOfflineCost;
+        _accuracyButton.interactable = coins >= GameManager.Instance._IncrementalDefinition.CurrentAccuracyCost;
+        _coinsButton.interactable = coins >= GameManager.Instance._IncrementalDefinition.CurrentCoinCost;
+        _offlineButton.interactable = coins >= GameManager.Instance._IncrementalDefinition.CurrentOfflineCost;
 
-        _accuracyLv.SetText($"lv {SingletonMB<GameManager>.Instance.AccuracyLevel}");
-        _coinsLv.SetText($"lv {SingletonMB<GameManager>.Instance.CoinsLevel}");
-        _offlineLv.SetText($"lv {SingletonMB<GameManager>.Instance.OfflineLevel}");
+        _accuracyLv.SetText($"lv {GameManager.Instance.AccuracyLevel}");
+        _coinsLv.SetText($"lv {GameManager.Instance.CoinsLevel}");
+        _offlineLv.SetText($"lv {GameManager.Instance.OfflineLevel}");
 
-        _accuracyCost.SetText($"{SingletonMB<GameManager>.Instance._IncrementalDefinition.CurrentAccuracyCost}");
-        _coinsCost.SetText($"{SingletonMB<GameManager>.Instance._IncrementalDefinition.CurrentCoinCost}");
-        _offlineCost.SetText($"{SingletonMB<GameManager>.Instance._IncrementalDefinition.CurrentOfflineCost}");
+        _accuracyCost.SetText($"{GameManager.Instance._IncrementalDefinition.CurrentAccuracyCost}");
+        _coinsCost.SetText($"{GameManager.Instance._IncrementalDefinition.CurrentCoinCost}");
+        _offlineCost.SetText($"{GameManager.Instance._IncrementalDefinition.CurrentOfflineCost}");
 
         // When a reward video is ready, exactly one upgrade item is picked at random to be bought
         // by watching an ad; otherwise -1 matches no index, so every item is a coin purchase.
-        int rvIndex = SingletonMB<AdsManager>.Instance.IsRewardVideoReady() ? UnityEngine.Random.Range(0, incrementalItems.Length) : -1;
+        int rvIndex = AdsManager.Instance.IsRewardVideoReady() ? UnityEngine.Random.Range(0, incrementalItems.Length) : -1;
         for (int i=0;i< incrementalItems.Length; i++)
         {
             incrementalItems[i].SetRv(i == rvIndex);
@@ -73,7 +73,7 @@ public class IncrementalUI : View<IncrementalUI>
         // method re-enters with isRvClick set, so the level rises without charging coins.
         if (incrementalItems[0].IsRv)
         {
-            SingletonMB<AdsManager>.Instance.ShowRewardVideo((check) =>
+            AdsManager.Instance.ShowRewardVideo((check) =>
             {
                 if (check)
                 {
@@ -92,9 +92,9 @@ public class IncrementalUI : View<IncrementalUI>
         // current level.
         if (!isRvClick)
         {
-            SingletonMB<GameManager>.Instance.Coins -= SingletonMB<GameManager>.Instance._IncrementalDefinition.CurrentAccuracyCost;
+            GameManager.Instance.Coins -= GameManager.Instance._IncrementalDefinition.CurrentAccuracyCost;
         }
-        SingletonMB<GameManager>.Instance.AccuracyLevel += 1;
+        GameManager.Instance.AccuracyLevel += 1;
         _accuracyLv.transform.DOPunchScale(Vector3.one * 1.1f, 0.2f, 1, 1f);
         // Refreshing rerolls which item is ad-flagged and re-checks affordability at the new cost.
         RefreshState();
@@ -105,7 +105,7 @@ public class IncrementalUI : View<IncrementalUI>
         // Same ad flow as AccuracyClick, using item 1.
         if (incrementalItems[1].IsRv)
         {
-            SingletonMB<AdsManager>.Instance.ShowRewardVideo((check) =>
+            AdsManager.Instance.ShowRewardVideo((check) =>
             {
                 if (check)
                 {
@@ -120,9 +120,9 @@ public class IncrementalUI : View<IncrementalUI>
 
         if (!isRvClick)
         {
-            SingletonMB<GameManager>.Instance.Coins -= SingletonMB<GameManager>.Instance._IncrementalDefinition.CurrentCoinCost;
+            GameManager.Instance.Coins -= GameManager.Instance._IncrementalDefinition.CurrentCoinCost;
         }
-        SingletonMB<GameManager>.Instance.CoinsLevel += 1;
+        GameManager.Instance.CoinsLevel += 1;
         _coinsLv.transform.DOPunchScale(Vector3.one * 1.1f, 0.2f, 1, 1f);
         RefreshState();
     }
@@ -132,7 +132,7 @@ public class IncrementalUI : View<IncrementalUI>
         // Same ad flow as AccuracyClick, using item 2.
         if (incrementalItems[2].IsRv)
         {
-            SingletonMB<AdsManager>.Instance.ShowRewardVideo((check) =>
+            AdsManager.Instance.ShowRewardVideo((check) =>
             {
                 if (check)
                 {
@@ -147,9 +147,9 @@ public class IncrementalUI : View<IncrementalUI>
 
         if (!isRvClick)
         {
-            SingletonMB<GameManager>.Instance.Coins -= SingletonMB<GameManager>.Instance._IncrementalDefinition.CurrentOfflineCost;
+            GameManager.Instance.Coins -= GameManager.Instance._IncrementalDefinition.CurrentOfflineCost;
         }
-        SingletonMB<GameManager>.Instance.OfflineLevel++;
+        GameManager.Instance.OfflineLevel++;
         _offlineLv.transform.DOPunchScale(Vector3.one * 1.1f, 0.2f, 1, 1f);
         RefreshState();
     }

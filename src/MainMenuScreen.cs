@@ -24,9 +24,9 @@ public class MainMenuScreen : View<MainMenuScreen>
     /// </summary>
     public override void Show([CallerFilePath] string callerFilePath = "")
     {
-        if(SingletonMB<GameManager>.Instance != null)
+        if(GameManager.Instance != null)
         {
-            _highScoreText.text = $"{SingletonMB<GameManager>.Instance.HighScore}";
+            _highScoreText.text = $"{GameManager.Instance.HighScore}";
         }
 
         base.Show(callerFilePath);
@@ -34,22 +34,22 @@ public class MainMenuScreen : View<MainMenuScreen>
 
     private void Start()
     {
-        if(SingletonMB<GameManager>.Instance != null)
+        if(GameManager.Instance != null)
         {
-            _highScoreText.text = $"{SingletonMB<GameManager>.Instance.HighScore}";
+            _highScoreText.text = $"{GameManager.Instance.HighScore}";
         }
     }
 
     public void StartButtonClicked()
     {
-        if(SingletonMB<HoopGameManager>.Instance != null)
+        if(HoopGameManager.Instance != null)
         {
-            SingletonMB<HoopGameManager>.Instance.ShowingMainMenu = false;
+            HoopGameManager.Instance.ShowingMainMenu = false;
         }
 
-        if(SingletonMB<GameManager>.Instance != null)
+        if(GameManager.Instance != null)
         {
-            SingletonMB<GameManager>.Instance.ChangePhase(GamePhase.GAME);
+            GameManager.Instance.ChangePhase(GamePhase.GAME);
         }
     }
 }

@@ -35,10 +35,10 @@ public class MissionComplete : View<MissionComplete>
     public override void Show([CallerFilePath] string callerFilePath = "")
     {
         // Stops a previous results animation so reopening does not run two sequences.
-        base.StopAllCoroutines();
+        StopAllCoroutines();
         
         //set the goals
-        MissionData missionData = SingletonMB<GameManager>.Instance.missionData;
+        MissionData missionData = GameManager.Instance.missionData;
         for (int i = 0; i < goalItems.Length; i++)
         {
             GoalItem item = goalItems[i];
@@ -56,29 +56,29 @@ public class MissionComplete : View<MissionComplete>
 
         // Close is offered only while the level is in progress; ad and skip buttons appear only on
         // completion.
-        _closeButton.SetActive(SingletonMB<GameManager>.Instance.NewPhase != GamePhase.COMPLETE);
+        _closeButton.SetActive(GameManager.Instance.NewPhase != GamePhase.COMPLETE);
         
-        _rvButton.gameObject.SetActive(SingletonMB<GameManager>.Instance.NewPhase == GamePhase.COMPLETE);
-        _skipButton.gameObject.SetActive(SingletonMB<GameManager>.Instance.NewPhase == GamePhase.COMPLETE);
-        if (SingletonMB<GameManager>.Instance.NewPhase == GamePhase.COMPLETE)
+        _rvButton.gameObject.SetActive(GameManager.Instance.NewPhase == GamePhase.COMPLETE);
+        _skipButton.gameObject.SetActive(GameManager.Instance.NewPhase == GamePhase.COMPLETE);
+        if (GameManager.Instance.NewPhase == GamePhase.COMPLETE)
         {
-            _score.text = $"{SingletonMB<GameManager>.Instance.CurrentScore}";
-            _perfects.text = $"{SingletonMB<GameManager>.Instance.levelProgressionPoints}";
+            _score.text = $"{GameManager.Instance.CurrentScore}";
+            _perfects.text = $"{GameManager.Instance.levelProgressionPoints}";
 
             // Preview reward is score times the coin bonus, truncated; e.g. 125 × 1.5 shows 187.
-            _coins.text = $"{(int)(SingletonMB<GameManager>.Instance.CurrentScore * SingletonMB<GameManager>.Instance._IncrementalDefinition.CurrentCoinBonus)}";
+            _coins.text = $"{(int)(GameManager.Instance.CurrentScore * GameManager.Instance._IncrementalDefinition.CurrentCoinBonus)}";
             StartCoroutine(WaitAndAddProgression());
 
             _button.SetActive(true);
             _rewards.SetActive(true);
             // A completed mission offers the reward-ad multiplier; a failed one offers skipping
             // the level by ad.
-            _rvButton.gameObject.SetActive(SingletonMB<GameManager>.Instance.MissionComplete);
-            _skipButton.gameObject.SetActive(!SingletonMB<GameManager>.Instance.MissionComplete);
+            _rvButton.gameObject.SetActive(GameManager.Instance.MissionComplete);
+            _skipButton.gameObject.SetActive(!GameManager.Instance.MissionComplete);
         }
         else
         {
-            _title.SetText($"LEVEL {SingletonMB<GameManager>.Instance.CurrentLevel}");
+            _title.SetText($"LEVEL {GameManager.Instance.CurrentLevel}");
             _score.text = "0";
             _perfects.text = "0";
             _button.SetActive(false);
@@ -92,7 +92,7 @@ public class MissionComplete : View<MissionComplete>
     {
         nextLevelTriggered = false;
         moveToNextLevel = false;
-        if (SingletonMB<GameManager>.Instance.MissionComplete)
+        if (GameManager.Instance.MissionComplete)
         {
             moveToNextLevel = true;
             _buttonText.text = Lean.Localization.LeanLocalization.GetTranslationText("NEXT LEVEL");
@@ -100,8 +100,8 @@ public class MissionComplete : View<MissionComplete>
 
             // The level advances here, as soon as results show, not when the player presses
             // continue.
-            SingletonMB<GameManager>.Instance.CurrentLevel++;
-            SingletonMB<GameManager>.Instance.CurrentProgression = 0;
+            GameManager.Instance.CurrentLevel++;
+            GameManager.Instance.CurrentProgression = 0;
         }
         else
         {
@@ -113,10 +113,10 @@ public class MissionComplete : View<MissionComplete>
 
         // Goal ticks and crosses are revealed every 0.5 seconds, assuming goalItems has at least
         // as many entries as GoalComplete.
-        for (int i = 0; i < SingletonMB<GameManager>.Instance.GoalComplete.Length; i++)
+        for (int i = 0; i < GameManager.Instance.GoalComplete.Length; i++)
         {
             yield return new WaitForSeconds(0.5f);
-            if (SingletonMB<GameManager>.Instance.GoalComplete[i])
+            if (GameManager.Instance.GoalComplete[i])
             {
                 goalItems[i]._imageTick.SetActive(true);
             }
@@ -128,7 +128,7 @@ public class MissionComplete : View<MissionComplete>
 
         // A completed mission fills three progression steps, 0.1 seconds apart; a failure adds
         // none.
-        int progress = SingletonMB<GameManager>.Instance.MissionComplete ? 3 : 0;
+        int progress = GameManager.Instance.MissionComplete ? 3 : 0;
 
         while (progress > 0)
         {         
@@ -137,13 +137,13 @@ public class MissionComplete : View<MissionComplete>
             progress--;
             if (!nextLevelTriggered)
             {
-                SingletonMB<ProgressionBar>.Instance.AddProgression(1, false, () =>
+                ProgressionBar.Instance.AddProgression(1, false, () =>
                 {                  
                 });
             }
         }
 
-        if (SingletonMB<GameManager>.Instance.MissionComplete)
+        if (GameManager.Instance.MissionComplete)
         {
             yield return new WaitForSeconds(0.2f);
             nextLevelTriggered = true;
@@ -153,14 +153,14 @@ public class MissionComplete : View<MissionComplete>
         // nextLevelTriggered is set, avoiding a double update.
         if (nextLevelTriggered)
         {
-            SingletonMB<ProgressionBar>.Instance.UpdateProgression(SingletonMB<GameManager>.Instance.CurrentLevel,
-                SingletonMB<GameManager>.Instance.CurrentProgression, SingletonMB<GameManager>.Instance._LevelDef.CurrentProgressionRequired, true);
+            ProgressionBar.Instance.UpdateProgression(GameManager.Instance.CurrentLevel,
+                GameManager.Instance.CurrentProgression, GameManager.Instance._LevelDef.CurrentProgressionRequired, true);
         }
     }
 
     public void OnRVClicked()
     {
-        SingletonMB<AdsManager>.Instance.ShowRewardVideo((check) =>
+        AdsManager.Instance.ShowRewardVideo((check) =>
         {
             if (check)
             {
@@ -172,14 +172,14 @@ public class MissionComplete : View<MissionComplete>
 
     public void OnSkipClicked()
     {
-        SingletonMB<AdsManager>.Instance.ShowRewardVideo((check) =>
+        AdsManager.Instance.ShowRewardVideo((check) =>
         {
             if (check)
             {
                 // Skipping advances the level the same way a completion does, then pays the score
                 // once.
-                SingletonMB<GameManager>.Instance.CurrentLevel++;
-                SingletonMB<GameManager>.Instance.CurrentProgression = 0;
+                GameManager.Instance.CurrentLevel++;
+                GameManager.Instance.CurrentProgression = 0;
                 moveToNextLevel = true;
                 ContinueClick(1);
             }
@@ -192,7 +192,7 @@ public class MissionComplete : View<MissionComplete>
         yield return new WaitForSeconds(1);
         _coinsAnimation.gameObject.SetActive(false);
         // AddCoins applies the coin bonus, so a single payment matches the preview.
-        SingletonMB<GameManager>.Instance.AddCoins(SingletonMB<GameManager>.Instance.CurrentScore * times);
+        GameManager.Instance.AddCoins(GameManager.Instance.CurrentScore * times);
         // Stops the progression coroutine if it is still running, and hides before the phase
         // change, whose main menu shows this view again with the goals.
         StopAllCoroutines();
@@ -201,15 +201,15 @@ public class MissionComplete : View<MissionComplete>
         {
             if (!nextLevelTriggered)
             {
-                SingletonMB<ProgressionBar>.Instance.UpdateProgression(SingletonMB<GameManager>.Instance.CurrentLevel,
-                    SingletonMB<GameManager>.Instance.CurrentProgression, SingletonMB<GameManager>.Instance._LevelDef.CurrentProgressionRequired, true);
+                ProgressionBar.Instance.UpdateProgression(GameManager.Instance.CurrentLevel,
+                    GameManager.Instance.CurrentProgression, GameManager.Instance._LevelDef.CurrentProgressionRequired, true);
             }
             // The next level starts only after the new court is generated.
-            SingletonMB<CourtManager>.Instance.GenerateNextCourt(()=>SingletonMB<GameManager>.Instance.NextLevelClick());
+            CourtManager.Instance.GenerateNextCourt(()=>GameManager.Instance.NextLevelClick());
         }
         else
         {
-            SingletonMB<GameManager>.Instance.NextLevelClick();
+            GameManager.Instance.NextLevelClick();
         }
     }
 
@@ -221,8 +221,8 @@ public class MissionComplete : View<MissionComplete>
     protected override void Update()
     {
         // Ad buttons are polled every frame so they enable as soon as a video loads.
-        _rvButton.interactable = SingletonMB<AdsManager>.Instance.IsRewardVideoReady();
-        _skipButton.interactable = SingletonMB<AdsManager>.Instance.IsRewardVideoReady();
+        _rvButton.interactable = AdsManager.Instance.IsRewardVideoReady();
+        _skipButton.interactable = AdsManager.Instance.IsRewardVideoReady();
         base.Update();
     }
 }

@@ -17,7 +17,7 @@ public class OfflineEarningsUI : View<OfflineEarningsUI>
     void Start()
     {
         // The panel only appears at startup when there are offline earnings to claim.
-        int offlineCash = SingletonMB<GameManager>.Instance._IncrementalDefinition.OfflineEarnings;
+        int offlineCash = GameManager.Instance._IncrementalDefinition.OfflineEarnings;
 
         if (offlineCash > 0)
         {
@@ -44,13 +44,13 @@ public class OfflineEarningsUI : View<OfflineEarningsUI>
         yield return new WaitForSeconds(1);
         _coinsAnimation.gameObject.SetActive(false);
         // times multiplies the offline earnings: 1 for a plain claim, 4 after a reward video.
-        SingletonMB<GameManager>.Instance.ClaimOfflineEarnins(times);
+        GameManager.Instance.ClaimOfflineEarnins(times);
         Hide();
     }
 
     public void OnRVClicked()
     {
-        SingletonMB<AdsManager>.Instance.ShowRewardVideo((check) =>
+        AdsManager.Instance.ShowRewardVideo((check) =>
         {
             if (check)
             {
@@ -61,7 +61,7 @@ public class OfflineEarningsUI : View<OfflineEarningsUI>
 
     protected override void Update()
     {
-        _rvButton.interactable = SingletonMB<AdsManager>.Instance.IsRewardVideoReady();
+        _rvButton.interactable = AdsManager.Instance.IsRewardVideoReady();
         base.Update();
     }
 }

@@ -33,8 +33,8 @@ public class ReinforcementController : SingletonMB<ReinforcementController>
     public void ShowPositive(float delay = 0)
     {
         // Faces opposite the player's right, then steps distance along its own left.
-        transform.forward = - Singleton<PlayerController>.Instance.transform.right;
-        transform.position = Singleton<PlayerController>.Instance.transform.position + offset + (distance * -transform.right);
+        transform.forward = - PlayerController.Instance.transform.right;
+        transform.position = PlayerController.Instance.transform.position + offset + (distance * -transform.right);
         _animationParent.SetActive(false);
 
         foreach (GameObject reinforcement in _positiveReinforcement)
