@@ -29,15 +29,15 @@ public class AchievementItem : MonoBehaviour
 	private float progress;
 	private int points;
 
-	public void SetValue(int cu, int target, int points, string desc, MMAchievement item)
+	public void SetValue(int current, int target, int points, string desc, MMAchievement item)
 	{
-		progressText.text = cu + "/" + target;
+		progressText.text = current + "/" + target;
 		this.target = target;
 		this.desc.text = desc;
 		this.points = 50;
 		rewardText.text = "x" + points;
 		this.item = item;
-		SetValue(cu);
+		SetValue(current);
 	}
 
 	public void SetValue(int current)

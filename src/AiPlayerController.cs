@@ -25,7 +25,7 @@ public class AiPlayerController : MonoBehaviour
 
     private int shots;
     int[] shotsResult;
-    private float accrucy;
+    private float accuracy;
     private float velocityY;
 
     /// <summary>
@@ -106,9 +106,9 @@ public class AiPlayerController : MonoBehaviour
         if(ball)
         {
             ball.tag = "opponentBall";
-            // transform.right is passed as the spin axis, and accrucy sets how far the throw
+            // transform.right is passed as the spin axis, and accuracy sets how far the throw
             // strays.
-            ballLauncher.Launch(ball, transform.right, accrucy);
+            ballLauncher.Launch(ball, transform.right, accuracy);
             ball = null;
             shootState = 0;
             Debug.Log("shoot out");
@@ -139,12 +139,12 @@ public class AiPlayerController : MonoBehaviour
         animator.SetTrigger("prepare");
         float timer = HoopGameManager.Instance.jumpTimer;
         // Waits a random hold time within ±0.1 s of the ideal jumpTimer.
-        accrucy = Random.Range(timer - 0.1f, timer + 0.1f);
+        accuracy = Random.Range(timer - 0.1f, timer + 0.1f);
 
-        yield return new WaitForSeconds(accrucy);
+        yield return new WaitForSeconds(accuracy);
         // Turns the timing error into a 0 to 1 score. A perfect hold gives 1. With timer 0.5, an
         // error of 0.1 gives (0.5-0.1)/0.5 = 0.8.
-        accrucy = (timer - Mathf.Abs(accrucy - timer)) / timer;
+        accuracy = (timer - Mathf.Abs(accuracy - timer)) / timer;
         Shoot();
     }
 

@@ -33,10 +33,10 @@ public class BallLauncher : MonoBehaviour
     }
 
     /// <summary>
-    /// rotation is a spin axis, not a rotation. accrucy is 1 for a perfect throw, and lower values
-    /// both offset the aim and flatten the arc.
+    /// spinAxis is the axis the ball spins around. accuracy is 1 for a perfect throw, and lower
+    /// values both offset the aim and flatten the arc.
     /// </summary>
-    public void Launch(Rigidbody ball, Vector3 rotation, float accrucy = 1, float pressTime = -1)
+    public void Launch(Rigidbody ball, Vector3 spinAxis, float accuracy = 1, float pressTime = -1)
     {
         this.ball = ball;
         ball.maxAngularVelocity = 100;
@@ -49,9 +49,9 @@ public class BallLauncher : MonoBehaviour
         ball.isKinematic = false;
         ball.angularDrag = 0.05f;
         ball.useGravity = true;
-        ball.velocity = CalculateLaunchData(accrucy).initialVelocity;
+        ball.velocity = CalculateLaunchData(accuracy).initialVelocity;
         ball.rotation = Quaternion.identity;
-        ball.AddTorque(rotation * -10, ForceMode.VelocityChange);
+        ball.AddTorque(spinAxis * -10, ForceMode.VelocityChange);
 
         // Balls are named by their index in BallPool. Any other name makes this throw.
         int index = int.Parse(ball.gameObject.name);
@@ -61,34 +61,34 @@ public class BallLauncher : MonoBehaviour
         {
             ball.transform.GetChild(0).gameObject.SetActive(true);
         }
-        else if(ABTestController.HapticsRewardsWording && accrucy > 0.9f)
+        else if(ABTestController.HapticsRewardsWording && accuracy > 0.9f)
         {
             ball.transform.GetChild(0).gameObject.SetActive(true);
         }
 
         if(HoopGameManager.Instance!=null)
         {
-            HoopGameManager.Instance.ShootAccrucy(accrucy ,index, pressTime);
+            HoopGameManager.Instance.ShootAccuracy(accuracy ,index, pressTime);
         }
 
         if(GameManager.Instance!=null)
         {
-            GameManager.Instance.ShowHint(accrucy, pressTime);
+            GameManager.Instance.ShowHint(accuracy, pressTime);
         }
     }
 
-    LaunchData CalculateLaunchData(float accrucy)
+    LaunchData CalculateLaunchData(float accuracy)
     {
         
         float displacementY = target.position.y - ball.position.y;
-        // Adds a horizontal miss of up to 0.35 × (1 − accrucy) in a random direction. With accrucy
+        // Adds a horizontal miss of up to 0.35 × (1 − accuracy) in a random direction. With accuracy
         // 0.8 that is ±0.07.
-        var randomX = (Random.Range(0,2)>0?1:-1)*(accrucy - 1) * 0.35f;
-        var randomY = (Random.Range(0,2)>0?1:-1)*(accrucy - 1) * 0.35f;
+        var randomX = (Random.Range(0,2)>0?1:-1)*(accuracy - 1) * 0.35f;
+        var randomY = (Random.Range(0,2)>0?1:-1)*(accuracy - 1) * 0.35f;
 
         Vector3 displacementXZ = new Vector3(target.position.x - ball.position.x + randomX, 0, target.position.z - ball.position.z + randomY);
-        // Lower accuracy lowers the apex. With accrucy 0.8 and h 3, the apex is 2.9.
-        var newh = h + (accrucy - 1) * 0.5f;
+        // Lower accuracy lowers the apex. With accuracy 0.8 and h 3, the apex is 2.9.
+        var newh = h + (accuracy - 1) * 0.5f;
         // Time to rise to the apex plus time to fall to the target. Requires newh to be at least
         // displacementY, or the square root returns NaN.
         float timeToTarget = Mathf.Sqrt(-2*newh/gravity) + Mathf.Sqrt(2*(displacementY - newh)/gravity);

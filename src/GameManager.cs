@@ -582,10 +582,10 @@ public class GameManager : SingletonMB<GameManager>
     /// <summary>
     /// lastAccuracy is stored even when no text is shown, and the next AddScore uses it.
     /// </summary>
-    public void ShowHint(float accrucy, float pressTime)
+    public void ShowHint(float accuracy, float pressTime)
     {
-        lastAccuracy = accrucy;
-        if (accrucy > 0.99)
+        lastAccuracy = accuracy;
+        if (accuracy > 0.99)
         {
             perfectText.text = LeanLocalization.GetTranslationText("Perfect");
         }
@@ -605,7 +605,7 @@ public class GameManager : SingletonMB<GameManager>
 
         perfectText.gameObject.SetActive(true);
 
-        StartCoroutine(SHowHintCO());
+        StartCoroutine(ShowHintCO());
     }
 
     public void ShowHint(string text)
@@ -613,14 +613,14 @@ public class GameManager : SingletonMB<GameManager>
         perfectText.text = text;
         perfectText.gameObject.SetActive(true);
 
-        StartCoroutine(SHowHintCO());
+        StartCoroutine(ShowHintCO());
     }
 
     /// <summary>
     /// Only the latest hint's timer hides the text, so each text stays its full 1.5 s.
     /// </summary>
     int hintsShown;
-    IEnumerator SHowHintCO()
+    IEnumerator ShowHintCO()
     {
         int shown = ++hintsShown;
         yield return new WaitForSeconds(1.5f);
@@ -748,7 +748,7 @@ public class GameManager : SingletonMB<GameManager>
     {
     }
 
-    public void ClaimOfflineEarnins(float times = 1)
+    public void ClaimOfflineEarnings(float times = 1)
     {
         int _offlineEarnings = _IncrementalDefinition.OfflineEarnings;
         if (_offlineEarnings > 0)

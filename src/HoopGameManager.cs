@@ -414,13 +414,13 @@ public class HoopGameManager : TalraTia.Tech.SingletonMB<HoopGameManager>, MMEve
 	{
 		perfectText.text = "Too Slow";
 		perfectText.gameObject.SetActive(true);
-		StartCoroutine(SHowHintCO());
+		StartCoroutine(ShowHintCO());
 	}
 	
-	void ShowHint(float accrucy, float pressTime)
+	void ShowHint(float accuracy, float pressTime)
 	{
 		//100% do not show any text if the perfect is a reward
-		if(ABTestController.HapticsRewardsWording && accrucy > 0.95 && 
+		if(ABTestController.HapticsRewardsWording && accuracy > 0.95 && 
 		   PlayerController.Instance.shots % shotsPerPos != 0)
 		{
 			ReinforcementController.Instance.ShowPositive(1.3f);
@@ -428,7 +428,7 @@ public class HoopGameManager : TalraTia.Tech.SingletonMB<HoopGameManager>, MMEve
 		}
 		
 		
-		if (accrucy > 0.99)
+		if (accuracy > 0.99)
 			perfectText.text = "Perfect";
 		else if (pressTime > jumpTimer*1.1)
 		{
@@ -442,19 +442,19 @@ public class HoopGameManager : TalraTia.Tech.SingletonMB<HoopGameManager>, MMEve
 			return;
 		}
 		perfectText.gameObject.SetActive(true);
-		StartCoroutine(SHowHintCO());
+		StartCoroutine(ShowHintCO());
 	}
 
 	public void ShowHint(string text)
 	{
 		perfectText.text = text;
 		perfectText.gameObject.SetActive(true);
-		StartCoroutine(SHowHintCO());
+		StartCoroutine(ShowHintCO());
 	}
 
 	// Only the latest hint's timer hides the text, so each text stays its full 1.5 s.
 	int hintsShown;
-	IEnumerator SHowHintCO()
+	IEnumerator ShowHintCO()
 	{
 		int shown = ++hintsShown;
 		yield return new WaitForSeconds(1.5f);
@@ -462,14 +462,14 @@ public class HoopGameManager : TalraTia.Tech.SingletonMB<HoopGameManager>, MMEve
 			perfectText.gameObject.SetActive(false);
 	}
 	
-	public void ShootAccrucy(float accrucy, int index, float pressTime)
+	public void ShootAccuracy(float accuracy, int index, float pressTime)
 	{
 		// A pressTime of 0 or less is treated as the opponent's shot, so no hint is shown for it.
 		ShootBegin(index, pressTime > 0);
 		if(pressTime > 0)
-			ShowHint(accrucy, pressTime);
+			ShowHint(accuracy, pressTime);
 		
-		if (accrucy > 0.99)
+		if (accuracy > 0.99)
 		{
 			perfect++;
 			perfectInRow++;

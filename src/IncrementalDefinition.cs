@@ -46,18 +46,18 @@ public class IncrementalDefinition : ScriptableObject
         get
         {
             int value = 0;
-            long temp = System.DateTime.Now.ToFileTime();
-            var time = System.DateTime.FromFileTime(temp);
+            long now = System.DateTime.Now.ToFileTime();
+            var time = System.DateTime.FromFileTime(now);
 
-            Debug.Log(temp);
+            Debug.Log(now);
             Debug.Log(time);
             
-            if (temp > GameManager.Instance.OfflineTime)
+            if (now > GameManager.Instance.OfflineTime)
             {
 
                 // File-time ticks are 100 ns, so dividing by 10,000,000 gives seconds and by 3600
                 // gives hours; 2.5 hours at 55 per hour pays 137.
-                var offlineSpan =  (temp - GameManager.Instance.OfflineTime)/10000000L/3600f;
+                var offlineSpan =  (now - GameManager.Instance.OfflineTime)/10000000L/3600f;
                 
                 var OfflineThreshold = MaxOfflineSpan;
                 // Earnings stop growing after MaxOfflineSpan hours.

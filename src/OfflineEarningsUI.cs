@@ -44,7 +44,7 @@ public class OfflineEarningsUI : View<OfflineEarningsUI>
         yield return new WaitForSeconds(1);
         _coinsAnimation.gameObject.SetActive(false);
         // times multiplies the offline earnings: 1 for a plain claim, 4 after a reward video.
-        GameManager.Instance.ClaimOfflineEarnins(times);
+        GameManager.Instance.ClaimOfflineEarnings(times);
         Hide();
     }
 
