@@ -45,7 +45,7 @@ public class AchievementItem : MonoBehaviour
 		this.current = current;
 		// Example: 3 of 4 gives 0.75. The target must be nonzero, or the ratio becomes infinite or
 		// NaN.
-		slider.value = (float)(current) / (float)target;
+		slider.value = (float)current / target;
 		// Meeting or passing the target enables the claim button; otherwise it stays locked.
 		if (current >= target)
 		{

@@ -47,8 +47,7 @@ public class AiPlayerController : MonoBehaviour
         float timer = HoopGameManager.Instance.jumpTimer;
         // Upward speed that, under this gravity, reaches the apex after jumpTimer seconds. For
         // example, gravity -10 with a timer of 0.5 gives 5.
-        float h = -gravity * timer;
-        velocityY = h;
+        velocityY = -gravity * timer;
     }
 
     void Shoot()
@@ -152,10 +151,9 @@ public class AiPlayerController : MonoBehaviour
     {
         yield return new WaitForSeconds(Random.Range(0f,1f));
         float timer = HoopGameManager.Instance.defendJumpTimer;
-        float h = -gravity * timer;
 
         // Same jump formula as ShootBegin, but timed by defendJumpTimer.
-        velocityY = h;
+        velocityY = -gravity * timer;
         animator.SetTrigger("defend");
         yield return new WaitForSeconds(1);
         // Clearing the flag after one second lets Update start the next defend cycle.

@@ -234,7 +234,7 @@ public class GameManager : SingletonMB<GameManager>
         // the cached time.
         set
         {
-            System.Int64 now = System.DateTime.Now.ToFileTime();
+            long now = System.DateTime.Now.ToFileTime();
             if (now > _OfflineTime)
             {
                 _OfflineTime = now;
@@ -385,9 +385,8 @@ public class GameManager : SingletonMB<GameManager>
         pointsArr = new int[25];
         shots = maxPointsInArow = pointsInArow = maxPerfectInArow = perfectInArow = moneyBalls = 0;
 
-        MissionData mission = missionData;
         // Sized to the current mission's goals. CheckMissionComplete indexes it by goal.
-        GoalComplete = new bool[mission.goals.Length];
+        GoalComplete = new bool[missionData.goals.Length];
 
         // Higher accuracy lowers a, for example accuracy 1.2 gives 0.8.
         SliderUpdater.Instance.a = 2.0f - _IncrementalDefinition.CurrentAccuracy;
@@ -727,8 +726,7 @@ public class GameManager : SingletonMB<GameManager>
     public void AddCoins(float coins)
     {
         // The bonus multiplier result is truncated, so 10 coins at 1.55 gives 15.
-        int bonusCoins = (int)(coins * _IncrementalDefinition.CurrentCoinBonus);
-        Coins += bonusCoins;
+        Coins += (int)(coins * _IncrementalDefinition.CurrentCoinBonus);
     }
 
     public void PlaySound(AudioClip clip)

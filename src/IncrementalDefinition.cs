@@ -59,11 +59,10 @@ public class IncrementalDefinition : ScriptableObject
                 // gives hours; 2.5 hours at 55 per hour pays 137.
                 var offlineSpan =  (now - GameManager.Instance.OfflineTime)/10000000L/3600f;
                 
-                var OfflineThreshold = MaxOfflineSpan;
                 // Earnings stop growing after MaxOfflineSpan hours.
-                if (offlineSpan > OfflineThreshold)
+                if (offlineSpan > MaxOfflineSpan)
                 {
-                    offlineSpan = OfflineThreshold;
+                    offlineSpan = MaxOfflineSpan;
                 }
 
                 value = (int)(offlineSpan * CurrentOfflineEarnings);

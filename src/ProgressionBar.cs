@@ -51,7 +51,6 @@ public class ProgressionBar : TalraTia.Tech.View<ProgressionBar>
     /// </summary>
     private IEnumerator LevelUp()
     {
-        var rect = GetComponent<RectTransform>();
         for (int j = maxProgression-1;j>=0;j--)
         {
             yield return new WaitForSeconds(.05f);

@@ -16,7 +16,6 @@ public class SceneLoader : MonoBehaviour
             // loads _defaultScene.
             if (pair.Key == ABTestController.test)
             {
-                var loadedScene = SceneManager.GetSceneByName(pair.Value);
                 SceneManager.LoadScene(pair.Value);
                 return;
             }

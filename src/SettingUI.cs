@@ -27,7 +27,7 @@ public class SettingUI : TalraTia.Tech.View<SettingUI>
         _highScore.text = GameManager.Instance.HighScore+"";
         _shots.text = GameManager.Instance.careerPoints + "/" + GameManager.Instance.careerShoots;
         // With no shots yet the share is 0, not 0/0.
-        _percentage.text = (GameManager.Instance.careerShoots > 0 ? (float)GameManager.Instance.careerPoints/ (float)GameManager.Instance.careerShoots *100 : 0).ToString("f2")+"%";
+        _percentage.text = (GameManager.Instance.careerShoots > 0 ? (float)GameManager.Instance.careerPoints/ GameManager.Instance.careerShoots *100 : 0).ToString("f2")+"%";
         base.Show(callerFilePath);
     }
     

@@ -24,7 +24,7 @@ public class WinUI : MonoBehaviour
         longestStreak.text = "" + HoopGameManager.Instance.GetLongestStreak();
         careerShots.text = HoopGameManager.Instance.GetCareerPoints() + "/" + HoopGameManager.Instance.GetCareerShoots();
         // Shown with two decimals, so 30 of 40 gives "75.00%".
-        percentages.text = ((float)HoopGameManager.Instance.GetCareerPoints() / (float)HoopGameManager.Instance.GetCareerShoots() *100).ToString("f2")+"%";
+        percentages.text = ((float)HoopGameManager.Instance.GetCareerPoints() / HoopGameManager.Instance.GetCareerShoots() *100).ToString("f2")+"%";
         best.text = "" + HoopGameManager.Instance.GetBest();
         this.newBest.SetActive(newBest);
         // The panel is activated only after every text is filled.

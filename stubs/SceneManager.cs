@@ -21,7 +21,6 @@ namespace UnityEngine.SceneManagement
 		public static void LoadScene(int sceneBuildIndex) => pending = sceneBuildIndex;
 		public static void LoadScene(string sceneName) => pending = scenes.FindIndex(s => s.name == sceneName);
 		public static Scene GetActiveScene() => Get(active);
-		public static Scene GetSceneByName(string name) => Get(scenes.FindIndex(s => s.name == name));
 
 		static Scene Get(int index) => index < 0 ? default : new Scene { name = scenes[index].name, buildIndex = index };
 
