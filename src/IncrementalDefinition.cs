@@ -55,9 +55,9 @@ public class IncrementalDefinition : ScriptableObject
             if (now > GameManager.Instance.OfflineTime)
             {
 
-                // File-time ticks are 100 ns, so dividing by 10,000,000 gives seconds and by 3600
+                // File-time ticks are 100 ns, so dividing by TicksPerSecond gives seconds and by 3600
                 // gives hours; 2.5 hours at 55 per hour pays 137.
-                var offlineSpan =  (now - GameManager.Instance.OfflineTime)/10000000L/3600f;
+                var offlineSpan =  (now - GameManager.Instance.OfflineTime)/System.TimeSpan.TicksPerSecond/3600f;
                 
                 // Earnings stop growing after MaxOfflineSpan hours.
                 if (offlineSpan > MaxOfflineSpan)

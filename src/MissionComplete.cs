@@ -126,9 +126,9 @@ public class MissionComplete : View<MissionComplete>
             }
         }
 
-        // A completed mission fills three progression steps, 0.1 seconds apart; a failure adds
-        // none.
-        int progress = GameManager.Instance.MissionComplete ? 3 : 0;
+        // A completed mission fills the level's required progression steps, 0.1 seconds apart; a
+        // failure adds none.
+        int progress = GameManager.Instance.MissionComplete ? GameManager.Instance._LevelDef.CurrentProgressionRequired : 0;
 
         while (progress > 0)
         {         
