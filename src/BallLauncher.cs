@@ -84,9 +84,9 @@ public class BallLauncher : MonoBehaviour
         // Adds a horizontal miss of up to 0.35 × (1 − accuracy) in a random direction. With accuracy
         // 0.8 that is ±0.07.
         var randomX = (Random.Range(0,2)>0?1:-1)*(accuracy - 1) * 0.35f;
-        var randomY = (Random.Range(0,2)>0?1:-1)*(accuracy - 1) * 0.35f;
+        var randomZ = (Random.Range(0,2)>0?1:-1)*(accuracy - 1) * 0.35f;
 
-        Vector3 displacementXZ = new Vector3(target.position.x - ball.position.x + randomX, 0, target.position.z - ball.position.z + randomY);
+        Vector3 displacementXZ = new Vector3(target.position.x - ball.position.x + randomX, 0, target.position.z - ball.position.z + randomZ);
         // Lower accuracy lowers the apex. With accuracy 0.8 and h 3, the apex is 2.9.
         var newh = h + (accuracy - 1) * 0.5f;
         // Time to rise to the apex plus time to fall to the target. Requires newh to be at least

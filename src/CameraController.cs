@@ -22,12 +22,12 @@ public class CameraController : SingletonMB<CameraController>
         {
             var child = this.transform.GetChild(i);
 
-            ObjectResetPositions temp;
-            temp.obj = child;
-            temp.pos = child.localPosition;
-            temp.rot = child.localRotation;
+            ObjectResetPositions reset;
+            reset.obj = child;
+            reset.pos = child.localPosition;
+            reset.rot = child.localRotation;
 
-            this._resets.Add(temp);
+            this._resets.Add(reset);
         }
 
         GameManager.onGamePhaseChanged += GamePhaseChanged;

@@ -5,21 +5,21 @@ public class MissBallChecker : MonoBehaviour
 {
 	
 	
-	void OnCollisionEnter(Collision collider)
+	void OnCollisionEnter(Collision collision)
 	{
 		// Ball objects must be named by their shot index; any other name makes int.Parse throw
 		// before the tag is checked.
-		int index = int.Parse(collider.gameObject.name);
+		int index = int.Parse(collision.gameObject.name);
 		
-		if (collider.gameObject.tag == "playerBall")
+		if (collision.gameObject.tag == "playerBall")
 		{
 			// Guards collisions that occur when no manager exists in the scene.
 			if (HoopGameManager.Instance != null)
-				HoopGameManager.Instance.MissBall(index, collider.gameObject);
-		}else if (collider.gameObject.tag == "opponentBall")
+				HoopGameManager.Instance.MissBall(index, collision.gameObject);
+		}else if (collision.gameObject.tag == "opponentBall")
 		{
 			if (HoopGameManager.Instance != null)
-				HoopGameManager.Instance.OpponentMissBall(index, collider.gameObject);
+				HoopGameManager.Instance.OpponentMissBall(index, collision.gameObject);
 		}
 		
 	}

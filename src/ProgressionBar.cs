@@ -39,7 +39,7 @@ public class ProgressionBar : TalraTia.Tech.View<ProgressionBar>
             ResetAllPoints();
             _currentLevelText.text = _currentLevel + "";
             _nextLeveltext.text = nextLevel + "";
-            EnabledPoints(_currentProgression, _maxProgression);
+            EnablePoints(_currentProgression, _maxProgression);
             return;
         }
         StartCoroutine(LevelUp());
@@ -141,7 +141,7 @@ public class ProgressionBar : TalraTia.Tech.View<ProgressionBar>
     /// <summary>
     /// With a positive delay the points appear one at a time, so 5 points at 0.1 s take 0.5 s.
     /// </summary>
-    public void EnabledPoints(int numPoints, int maxPoints, float delay = 0)
+    public void EnablePoints(int numPoints, int maxPoints, float delay = 0)
     {
         if (delay > 0)
         {
