@@ -55,8 +55,8 @@ public class IncrementalDefinition : ScriptableObject
             if (now > GameManager.Instance.OfflineTime)
             {
 
-                // File-time ticks are 100 ns, so dividing by TicksPerSecond gives seconds and by 3600
-                // gives hours; 2.5 hours at 55 per hour pays 137.
+                // File-time ticks are 100 ns, so dividing by TicksPerSecond gives seconds and by
+                // 3600 gives hours; 2.5 hours at 55 per hour pays 137.
                 var offlineSpan =  (now - GameManager.Instance.OfflineTime)/System.TimeSpan.TicksPerSecond/3600f;
                 
                 // Earnings stop growing after MaxOfflineSpan hours.
